@@ -6,6 +6,22 @@ using BxPackerApi;
 namespace BelviRio
 {
     /// <summary>
+    /// Specifies type of the value
+    /// </summary>
+    public enum RegValueType
+    {
+        /// <summary>
+        /// Specifies a value from the system
+        /// </summary>
+        External,
+
+        /// <summary>
+        /// Specifies an embedded value
+        /// </summary>
+        Embedded
+    }
+
+    /// <summary>
     /// Property-grid view of one registry value. Edits go straight to the value, and any value
     /// event refreshes every shown property.
     /// </summary>
