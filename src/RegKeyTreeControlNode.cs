@@ -102,6 +102,7 @@ namespace BelviRio
             {
                 Nodes.Add(_DummyNode);
             }
+            UpdateIcon();
         }
 
         /// <summary>
