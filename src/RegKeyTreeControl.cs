@@ -293,21 +293,22 @@ namespace BelviRio
         /// </summary>
         private void ModifyBinaryData(IBxRegValue Value)
         {
-            string Text = Ask(Value, string.Join(" ", Value.Data.Select(b => b.ToString("x2"))));
+            string Text = Ask(Value, Utils.BytesToString(Value.Data));
             if (Text == null)
             {
                 return;
             }
             string[] Bytes = Text.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            byte Byte;
-            if (Bytes.All(b => b.Length <= 2 && byte.TryParse(b, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out Byte)))
+            byte[] Data = new byte[Bytes.Length];
+            for (int i = 0; i < Bytes.Length; i++)
             {
-                Value.put_Data(Bytes.Select(b => byte.Parse(b, NumberStyles.AllowHexSpecifier)).ToArray());
+                if (Bytes[i].Length > 2 || !byte.TryParse(Bytes[i], NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out Data[i]))
+                {
+                    MessageBox.Show(Resource.StringIsNotHexademical, Resource.Error);
+                    return;
+                }
             }
-            else
-            {
-                MessageBox.Show(Resource.StringIsNotHexademical, Resource.Error);
-            }
+            Value.put_Data(Data);
         }
 
         /// <summary>

@@ -39,8 +39,16 @@ namespace BelviRio
                         return string.Format("0x{0:x16} ({0})", Number);
                     }
                 default:
-                    return string.Join(" ", Data.Select(b => b.ToString("x2")));
+                    return BytesToString(Data);
             }
+        }
+
+        /// <summary>
+        /// Returns the bytes in hex, separated by spaces: "0a 1b ff".
+        /// </summary>
+        public static string BytesToString(byte[] Data)
+        {
+            return string.Join(" ", Data.Select(b => b.ToString("x2")));
         }
     }
 }
