@@ -56,9 +56,11 @@ namespace BelviRio
             KeyTree.AfterSelect += (sender, e) => SelectKey((RegKeyTreeControlNode)e.Node);
             KeyTree.NodeMouseClick += KeyTree_NodeMouseClick;
             KeyTree.AfterLabelEdit += KeyTree_AfterLabelEdit;
+            KeyTree.KeyDown += (sender, e) => e.Handled = SelectedNode != null && RunShortcut(KeyContextMenu, e.KeyData, () => KeyContextMenu.UpdateItems(SelectedNode, false));
             ValueList.SelectedIndexChanged += (sender, e) => RaiseOnSelectedRegValuesChanged();
             ValueList.MouseUp += ValueList_MouseUp;
             ValueList.AfterLabelEdit += ValueList_AfterLabelEdit;
+            ValueList.KeyDown += (sender, e) => e.Handled = ValueList.SelectedItems.Count > 0 && RunShortcut(ValueContextMenu, e.KeyData, () => ValueContextMenu.UpdateItems(ValueList.SelectedItems));
 
             KeyContextMenu.OnNewKeyMenuItemClick += (sender, e) => NewKey();
             KeyContextMenu.OnNewValueMenuItemClick += (sender, e) => NewValue(e.Type);
@@ -164,6 +166,26 @@ namespace BelviRio
                 KeyContextMenu.UpdateItems(SelectedNode, true);
                 KeyContextMenu.Show(ValueList, e.Location);
             }
+        }
+
+        /// <summary>
+        /// The menus are shown by hand and belong to no control, so their shortcut keys are run
+        /// here: the item whose keys were pressed is clicked if, once Update has run, it is enabled.
+        /// A name being edited keeps its keys, as they go to the edit box.
+        /// </summary>
+        private static bool RunShortcut(ContextMenuStrip Menu, Keys KeyData, Action Update)
+        {
+            ToolStripMenuItem Item = Menu.Items.OfType<ToolStripMenuItem>().FirstOrDefault(MenuItem => MenuItem.ShortcutKeys == KeyData);
+            if (Item == null)
+            {
+                return false;
+            }
+            Update();
+            if (Item.Enabled)
+            {
+                Item.PerformClick();
+            }
+            return true;
         }
 
         /// <summary>

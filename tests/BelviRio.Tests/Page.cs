@@ -110,6 +110,20 @@ namespace BelviRio.Tests
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// Posts a key press to the focused window, as the X server's key event does, and runs
+        /// the message loop (Mono's window system layer is private).
+        /// </summary>
+        public static void Press(Keys Key)
+        {
+            Type XplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            MethodInfo Post = XplatUI.GetMethods(BindingFlags.NonPublic | BindingFlags.Static).Single(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
+            object Focus = XplatUI.GetMethod("GetFocus", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            object KeyDown = Enum.ToObject(Post.GetParameters()[1].ParameterType, 0x100);
+            Post.Invoke(null, new object[] { Focus, KeyDown, (IntPtr)Key, IntPtr.Zero });
+            Application.DoEvents();
+        }
+
         public void Dispose()
         {
             Form.Dispose();

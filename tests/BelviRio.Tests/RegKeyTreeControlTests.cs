@@ -175,5 +175,49 @@ namespace BelviRio.Tests
                 Assert.Equal("v", ((RegValueProperties)Page.Grid.SelectedObjects.Single()).Name);
             }
         }
+
+        [Fact]
+        public void DeleteAndF2OnTheFocusedTreeAndListReachTheEngine()
+        {
+            using (Page Page = new Page())
+            {
+                IBxRegKey Key = Page.Hkcu.CreateKey("a");
+                Key.CreateKey("sub");
+                Key.CreateValue("v", BxEnumRegValueType.ebxREG_SZ, new byte[0]);
+                Key.CreateValue("w", BxEnumRegValueType.ebxREG_SZ, new byte[0]);
+                TreeView Tree = Page.Control.KeyTree;
+                IBxRegKey[] SubKeys;
+
+                RegKeyTreeControlNode Hkcu = Page.Select("HKEY_CURRENT_USER");
+                Tree.Focus();
+                Page.Press(Keys.Delete);
+                Page.Press(Keys.F2);
+                Assert.False(Hkcu.IsEditing);
+                Assert.Same(Hkcu, Tree.Nodes[1]);
+
+                // The menu's items were last set for a predefined key; they follow the new one.
+                Page.Select("HKEY_CURRENT_USER", "a", "sub");
+                Page.Press(Keys.Delete);
+                Key.EnumKey().NextAsArray(10, out SubKeys);
+                Assert.Empty(SubKeys);
+
+                RegKeyTreeControlNode A = Page.Select("HKEY_CURRENT_USER", "a");
+                Page.Press(Keys.F2);
+                Assert.True(A.IsEditing);
+                Page.Press(Keys.Delete);
+                Assert.Equal("", Tree.Controls.OfType<TextBox>().Single().Text);
+                Page.Press(Keys.Escape);
+                Assert.Equal("HKEY_CURRENT_USER\\a", Key.FullPath);
+
+                Page.Control.ValueList.Focus();
+                Page.Press(Keys.Delete);
+                Page.Press(Keys.F2);
+                Assert.Equal(new[] { "v", "w" }, Key.Values.Select(v => v.Name));
+                Page.SelectRows("v");
+                Page.Press(Keys.Delete);
+                Assert.Equal(new[] { "w" }, Key.Values.Select(v => v.Name));
+                Assert.Equal(new[] { "w" }, Page.Rows.Select(r => r.Text));
+            }
+        }
     }
 }
