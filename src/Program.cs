@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 using BxPackerApi;
@@ -34,6 +35,7 @@ namespace BelviRio
             {
                 RegKeyProperties Properties = new RegKeyProperties(e.Node.Key);
                 Properties.PropertyChanged += RefreshGrid;
+                DisposePanes(Grid);
                 Grid.SelectedObject = Properties;
             };
             RegKeyTreeControl.OnSelectedRegValuesChanged += (sender, e) =>
@@ -42,11 +44,23 @@ namespace BelviRio
                 {
                     Properties.PropertyChanged += RefreshGrid;
                 }
+                DisposePanes(Grid);
                 Grid.SelectedObjects = e.SelectedValuesProperties;
             };
             MainForm.Controls.Add(RegKeyTreeControl);
             MainForm.Controls.Add(Grid);
             return MainForm;
+        }
+
+        /// <summary>
+        /// The panes that the grid shows listen to their key or values until they are disposed.
+        /// </summary>
+        private static void DisposePanes(PropertyGrid Grid)
+        {
+            foreach (IDisposable Pane in Grid.SelectedObjects.OfType<IDisposable>())
+            {
+                Pane.Dispose();
+            }
         }
     }
 }

@@ -23,15 +23,15 @@ namespace BelviRio
 	/// A somewhat special reg key pane of the properties grid
 	/// Transparently works as an interface between this control and the input argument - an instance of key interface
 	/// </summary>
-	internal class RegKeyProperties : BxPackerApi.IBxRegKeyEvents, INotifyPropertyChanged
+	internal class RegKeyProperties : BxPackerApi.IBxRegKeyEvents, INotifyPropertyChanged, IDisposable
 	{
 		internal const string _GeneralCategory = "General";
 
 		private BxPackerApi.IBxRegKey _Key;
 
 		/// <summary>
-		/// Cookie returned by AddListener. The finalizer hands it back to RemoveListener to end
-		/// this subscription.
+		/// Cookie returned by AddListener. Dispose hands it back to RemoveListener to end this
+		/// subscription.
 		/// </summary>
 		private uint _ListenerCookie = 0;
 
@@ -42,7 +42,7 @@ namespace BelviRio
 		public RegKeyProperties(BxPackerApi.IBxRegKey Key)
 		{
 			// Subscribing here means OnPropChanged refreshes the grid for as long as this instance
-			// stays registered with the key.
+			// stays registered with the key, until Dispose.
 			_Key = Key;
 			//
 			// Subscribe a new listener for updates
@@ -51,11 +51,21 @@ namespace BelviRio
 		}
 
 		/// <summary>
+		/// Ends the subscription when the pane is dropped: the key holds this instance till then,
+		/// so the finalizer alone never runs
+		/// </summary>
+		public void Dispose()
+		{
+			_Key.RemoveListener(_ListenerCookie);
+			GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
 		/// Finalizes the instance of the class
 		/// </summary>
 		~RegKeyProperties()
 		{
-			// The listener is removed only when the garbage collector finalizes this object.
+			// Only reached once the key no longer holds this instance.
 			// Exceptions are discarded because one escaping a finalizer would end the process.
 			try
 			{

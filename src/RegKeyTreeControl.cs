@@ -196,7 +196,10 @@ namespace BelviRio
             e.CancelEdit = true;
             if (e.Label != null)
             {
-                ShowErrors(() => new RegKeyProperties(((RegKeyTreeControlNode)e.Node).Key).Name = e.Label);
+                using (RegKeyProperties Properties = new RegKeyProperties(((RegKeyTreeControlNode)e.Node).Key))
+                {
+                    ShowErrors(() => Properties.Name = e.Label);
+                }
             }
         }
 
@@ -213,7 +216,10 @@ namespace BelviRio
         {
             foreach (IBxRegValue Value in SelectedValues)
             {
-                new RegValueProperties(Value).RegValueType = IsVirtual ? RegValueType.Embedded : RegValueType.External;
+                using (RegValueProperties Properties = new RegValueProperties(Value))
+                {
+                    Properties.RegValueType = IsVirtual ? RegValueType.Embedded : RegValueType.External;
+                }
             }
         }
 

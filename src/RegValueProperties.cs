@@ -25,7 +25,7 @@ namespace BelviRio
     /// Property-grid view of one registry value. Edits go straight to the value, and any value
     /// event refreshes every shown property.
     /// </summary>
-    class RegValueProperties : IBxRegValueEvents, INotifyPropertyChanged
+    class RegValueProperties : IBxRegValueEvents, INotifyPropertyChanged, IDisposable
     {
         #region Constants
 
@@ -95,6 +95,16 @@ namespace BelviRio
         {
             _Value = Value;
             _ListenerCookie = _Value.AddListener(this);
+        }
+
+        /// <summary>
+        /// Ends the subscription: the value holds this instance till then, so the finalizer
+        /// alone never runs.
+        /// </summary>
+        public void Dispose()
+        {
+            _Value.RemoveListener(_ListenerCookie);
+            GC.SuppressFinalize(this);
         }
 
         ~RegValueProperties()

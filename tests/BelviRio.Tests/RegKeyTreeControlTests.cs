@@ -167,12 +167,25 @@ namespace BelviRio.Tests
         {
             using (Page Page = new Page())
             {
-                Page.Hkcu.CreateKey("a").CreateValue("v", BxEnumRegValueType.ebxREG_SZ, new byte[0]);
+                IBxRegKey Key = Page.Hkcu.CreateKey("a");
+                IBxRegValue Value = Key.CreateValue("v", BxEnumRegValueType.ebxREG_SZ, new byte[0]);
+                Key.CreateValue("w", BxEnumRegValueType.ebxREG_SZ, new byte[0]);
                 Page.Select("HKEY_CURRENT_USER", "a");
-                Assert.Equal("a", ((RegKeyProperties)Page.Grid.SelectedObject).Name);
+                RegKeyProperties KeyPane = (RegKeyProperties)Page.Grid.SelectedObject;
+                Assert.Equal("a", KeyPane.Name);
 
                 Page.SelectRows("v");
-                Assert.Equal("v", ((RegValueProperties)Page.Grid.SelectedObjects.Single()).Name);
+                RegValueProperties ValuePane = (RegValueProperties)Page.Grid.SelectedObjects.Single();
+                Assert.Equal("v", ValuePane.Name);
+
+                // A pane that the grid no longer shows stops listening to its key or value.
+                int Stale = 0;
+                KeyPane.PropertyChanged += (sender, e) => Stale++;
+                ValuePane.PropertyChanged += (sender, e) => Stale++;
+                Page.SelectRows("w");
+                Key.put_IsVirtuallyDeleted(true);
+                Value.put_IsVirtuallyDeleted(true);
+                Assert.Equal(0, Stale);
             }
         }
 
