@@ -86,7 +86,7 @@ namespace BelviRio
                     {
                         case BxPackerApi.BxEnumRegValueProp.Name:
                             this.Name = _Value.Name;
-                            this.SubItems[_RegValueListControl.columnHeaderName.Index].Text = _Value.Name;
+                            this.SubItems[_RegValueListControl.columnHeaderName.Index].Text = (_Value.Name.Length > 0) ? _Value.Name : "(Default)";
                             break;
 
                         case BxPackerApi.BxEnumRegValueProp.Data:

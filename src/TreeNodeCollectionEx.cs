@@ -147,6 +147,10 @@ namespace BelviRio
 
         public bool Remove(TreeNodeEx item)
         {
+            if (!_BaseTreeNodeCollection.Contains(item))
+            {
+                return false;
+            }
             _BaseTreeNodeCollection.Remove(item);
             item.CallOnNodeRemoved();
             return true;
