@@ -60,7 +60,7 @@ namespace BelviRio
 
         private void Populate()
         {
-            using (TreeViewDefferedUpdate dumd = new TreeViewDefferedUpdate(this.TreeView))
+            using (new TreeViewDefferedUpdate(this.TreeView))
             {
                 // This also drops the placeholder before the real children are added.
                 Nodes.Clear();

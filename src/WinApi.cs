@@ -16,8 +16,8 @@ namespace BelviRio
     #region WinApi
     public sealed class WinApi
     {
-        public const int S_OK = unchecked((int)0x00000000);
-        public const int S_FALSE = unchecked((int)0x00000001);
+        public const int S_OK = 0x00000000;
+        public const int S_FALSE = 0x00000001;
         /// <summary>
         /// unchecked is required because values with the high bit set exceed int.MaxValue; the cast
         /// reinterprets them as negative HRESULTs.
