@@ -127,145 +127,40 @@ namespace BelviRio
 
 		#region Modify
 		public delegate void OnModifyMenuItemClickEventHandler(object sender, EventArgs e);
-		OnModifyMenuItemClickEventHandler OnModifyMenuItemClickEvent;
-		public event OnModifyMenuItemClickEventHandler OnModifyMenuItemClick
-		{
-			add
-			{
-				OnModifyMenuItemClickEventHandler OldEvent;
-				OnModifyMenuItemClickEventHandler NewEvent = OnModifyMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnModifyMenuItemClickEventHandler UpdatedEvent = (OnModifyMenuItemClickEventHandler)Delegate.Combine(OldEvent, value);
-					// This is a lock-free add. If another thread changed the field after it was
-					// read, CompareExchange returns that newer value and the loop combines again
-					// from it, so no concurrent subscription is lost.
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnModifyMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-			remove
-			{
-				OnModifyMenuItemClickEventHandler OldEvent;
-				OnModifyMenuItemClickEventHandler NewEvent = OnModifyMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnModifyMenuItemClickEventHandler UpdatedEvent = (OnModifyMenuItemClickEventHandler)Delegate.Remove(OldEvent, value);
-					// Removal uses the same retry rule. Removing a handler that was never added
-					// leaves the list unchanged and the loop ends after one pass.
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnModifyMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-		}
+		public event OnModifyMenuItemClickEventHandler OnModifyMenuItemClick;
 		void ModifyMenuItem_Click(object sender, EventArgs e)
 		{
 			// The event is raised only when a handler is subscribed. The clicked menu item is
 			// passed through as sender, not this menu.
-			if (OnModifyMenuItemClickEvent != null)
-				OnModifyMenuItemClickEvent(sender, e);
+			if (OnModifyMenuItemClick != null)
+				OnModifyMenuItemClick(sender, e);
 		}
 		#endregion
 		#region Modify Binary Data
 		public delegate void OnModifyBinaryDataMenuItemClickEventHandler(object sender, EventArgs e);
-		OnModifyBinaryDataMenuItemClickEventHandler OnModifyBinaryDataMenuItemClickEvent;
-		public event OnModifyBinaryDataMenuItemClickEventHandler OnModifyBinaryDataMenuItemClick
-		{
-			add
-			{
-				OnModifyBinaryDataMenuItemClickEventHandler OldEvent;
-				OnModifyBinaryDataMenuItemClickEventHandler NewEvent = OnModifyBinaryDataMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnModifyBinaryDataMenuItemClickEventHandler UpdatedEvent = (OnModifyBinaryDataMenuItemClickEventHandler)Delegate.Combine(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnModifyBinaryDataMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-			remove
-			{
-				OnModifyBinaryDataMenuItemClickEventHandler OldEvent;
-				OnModifyBinaryDataMenuItemClickEventHandler NewEvent = OnModifyBinaryDataMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnModifyBinaryDataMenuItemClickEventHandler UpdatedEvent = (OnModifyBinaryDataMenuItemClickEventHandler)Delegate.Remove(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnModifyBinaryDataMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-		}
+		public event OnModifyBinaryDataMenuItemClickEventHandler OnModifyBinaryDataMenuItemClick;
 		void ModifyBinaryDataMenuItem_Click(object sender, EventArgs e)
 		{
-			if (OnModifyBinaryDataMenuItemClickEvent != null)
-				OnModifyBinaryDataMenuItemClickEvent(sender, e);
+			if (OnModifyBinaryDataMenuItemClick != null)
+				OnModifyBinaryDataMenuItemClick(sender, e);
 		}
 		#endregion
 		#region Delete
 		public delegate void OnDeleteMenuItemClickEventHandler(object sender, EventArgs e);
-		OnDeleteMenuItemClickEventHandler OnDeleteMenuItemClickEvent;
-		public event OnDeleteMenuItemClickEventHandler OnDeleteMenuItemClick
-		{
-			add
-			{
-				OnDeleteMenuItemClickEventHandler OldEvent;
-				OnDeleteMenuItemClickEventHandler NewEvent = OnDeleteMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnDeleteMenuItemClickEventHandler UpdatedEvent = (OnDeleteMenuItemClickEventHandler)Delegate.Combine(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnDeleteMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-			remove
-			{
-				OnDeleteMenuItemClickEventHandler OldEvent;
-				OnDeleteMenuItemClickEventHandler NewEvent = OnDeleteMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnDeleteMenuItemClickEventHandler UpdatedEvent = (OnDeleteMenuItemClickEventHandler)Delegate.Remove(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnDeleteMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-		}
+		public event OnDeleteMenuItemClickEventHandler OnDeleteMenuItemClick;
 		void DeleteMenuItem_Click(object sender, EventArgs e)
 		{
-			if (OnDeleteMenuItemClickEvent != null)
-				OnDeleteMenuItemClickEvent(sender, e);
+			if (OnDeleteMenuItemClick != null)
+				OnDeleteMenuItemClick(sender, e);
 		}
 		#endregion
 		#region Rename
 		public delegate void OnRenameMenuItemClickEventHandler(object sender, EventArgs e);
-		OnRenameMenuItemClickEventHandler OnRenameMenuItemClickEvent;
-		public event OnRenameMenuItemClickEventHandler OnRenameMenuItemClick
-		{
-			add
-			{
-				OnRenameMenuItemClickEventHandler OldEvent;
-				OnRenameMenuItemClickEventHandler NewEvent = OnRenameMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnRenameMenuItemClickEventHandler UpdatedEvent = (OnRenameMenuItemClickEventHandler)Delegate.Combine(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnRenameMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-			remove
-			{
-				OnRenameMenuItemClickEventHandler OldEvent;
-				OnRenameMenuItemClickEventHandler NewEvent = OnRenameMenuItemClickEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnRenameMenuItemClickEventHandler UpdatedEvent = (OnRenameMenuItemClickEventHandler)Delegate.Remove(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnRenameMenuItemClickEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-		}
+		public event OnRenameMenuItemClickEventHandler OnRenameMenuItemClick;
 		void RenameMenuItem_Click(object sender, EventArgs e)
 		{
-			if (OnRenameMenuItemClickEvent != null)
-				OnRenameMenuItemClickEvent(sender, e);
+			if (OnRenameMenuItemClick != null)
+				OnRenameMenuItemClick(sender, e);
 		}
 		#endregion
 		#region External Type
@@ -274,43 +169,18 @@ namespace BelviRio
 		/// which item was clicked.
 		/// </summary>
 		public delegate void OnVirtualStateChangedEventHandler(object sender, EventArgs e, bool IsVirtual);
-		OnVirtualStateChangedEventHandler OnVirtualStateChangedEvent;
-		public event OnVirtualStateChangedEventHandler OnVirtualStateChanged
-		{
-			add
-			{
-				OnVirtualStateChangedEventHandler OldEvent;
-				OnVirtualStateChangedEventHandler NewEvent = OnVirtualStateChangedEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnVirtualStateChangedEventHandler UpdatedEvent = (OnVirtualStateChangedEventHandler)Delegate.Combine(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnVirtualStateChangedEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-			remove
-			{
-				OnVirtualStateChangedEventHandler OldEvent;
-				OnVirtualStateChangedEventHandler NewEvent = OnVirtualStateChangedEvent;
-				do
-				{
-					OldEvent = NewEvent;
-					OnVirtualStateChangedEventHandler UpdatedEvent = (OnVirtualStateChangedEventHandler)Delegate.Remove(OldEvent, value);
-					NewEvent = System.Threading.Interlocked.CompareExchange(ref OnVirtualStateChangedEvent, UpdatedEvent, OldEvent);
-				} while (NewEvent != OldEvent);
-			}
-		}
+		public event OnVirtualStateChangedEventHandler OnVirtualStateChanged;
 		void EmbeddedTypeMenuItem_Click(object sender, EventArgs e)
 		{
 			// Embedded always raises true here and External raises false, whatever the current
 			// check state. Clicking an already checked item still raises the event.
-			if (OnVirtualStateChangedEvent != null)
-				OnVirtualStateChangedEvent(sender, e, true);
+			if (OnVirtualStateChanged != null)
+				OnVirtualStateChanged(sender, e, true);
 		}
 		void ExternalTypeMenuItem_Click(object sender, EventArgs e)
 		{
-			if (OnVirtualStateChangedEvent != null)
-				OnVirtualStateChangedEvent(sender, e, false);
+			if (OnVirtualStateChanged != null)
+				OnVirtualStateChanged(sender, e, false);
 		}
 		#endregion
 	}
